@@ -50,6 +50,7 @@ namespace UnityEngine
             EngineHost.objects.Add(this);
             foreach (Type t in components.Where(t => t != typeof(RectTransform)))
                 Add((Component)Activator.CreateInstance(t));
+            EngineHost.WakeUp();
         }
 
         internal Component Add(Component c)

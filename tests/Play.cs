@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>Starts the game as the example does, on a new engine, and types the example's commands.</summary>
+static class Play
+{
+    public static readonly List<string> Out = new List<string>();
+
+    public static void Start(string scene = "Garage", string wwwHost = "http://127.0.0.1:9")
+    {
+        EngineHost.Reset();
+        EngineHost.Print = Out.Add;
+        Out.Clear();
+        Environment.SetEnvironmentVariable("WWW_HOST", wwwHost);
+        MainMenuManager.GameCount = 0;
+        Scenes.Register();
+        SceneManager.LoadScene(scene);
+        EngineHost.Frame(Program.FrameLength);
+    }
+
+    public static void Run(params string[] lines)
+    {
+        foreach (string line in lines)
+            Program.Run(line);
+    }
+
+    public static T Get<T>(string name) => Find(name).GetComponent<T>();
+
+    public static GameObject Find(string name)
+    {
+        foreach (GameObject g in EngineHost.Objects)
+            if (g.name == name)
+                return g;
+        return null;
+    }
+
+    public static string Text(string name) => Get<Text>(name).text;
+}
