@@ -97,7 +97,8 @@ public static class Program
         EngineHost.Print(g.name + " at " + g.transform.position + ", parent " + Format(g.transform.parent) + (g.activeInHierarchy ? ", active" : ", inactive"));
         foreach (Component c in g.GetComponents<Component>().Where(c => !(c is Transform)))
             EngineHost.Print("  " + c.GetType().Name + ": " + string.Join(", ", c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField))).Select(f => f.Name + " = " + Format(f.GetValue(c)))));
+                .Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField))).Select(f => f.Name + " = " + Format(f.GetValue(c)))
+                .Concat(c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly).Select(p => p.Name + " = " + Format(p.GetValue(c))))));
         foreach (Transform child in g.transform)
             EngineHost.Print("  child " + child.name + " at " + child.position + (child.gameObject.activeSelf ? "" : ", inactive"));
     }
@@ -105,7 +106,7 @@ public static class Program
     static string Format(object value) => value switch
     {
         null => "none",
-        UnityEngine.Object o => o ? o.name : "none",
+        UnityEngine.Object o => o ? o.ToString() : "none",
         string s => s,
         IEnumerable e => "[" + string.Join(", ", e.Cast<object>().Select(Format)) + "]",
         _ => Convert.ToString(value, CultureInfo.InvariantCulture),

@@ -27,6 +27,23 @@ static class Play
             Program.Run(line);
     }
 
+    /// <summary>Clicks a button of the menu, then lets its dialog open or close.</summary>
+    public static void Menu(params string[] buttons)
+    {
+        foreach (string button in buttons)
+            Run("MainMenuManager ButtonEvents " + button, "wait 0.5");
+    }
+
+    /// <summary>A new start of the app: the prefs stay, the scene loads anew.</summary>
+    public static void Restart(string scene = "Garage")
+    {
+        MainMenuManager.GameCount = 0;
+        SceneManager.LoadScene(scene);
+        EngineHost.Frame(Program.FrameLength);
+    }
+
+    public static bool Active(string name) => Find(name).activeInHierarchy;
+
     public static T Get<T>(string name) => Find(name).GetComponent<T>();
 
     public static GameObject Find(string name)

@@ -69,6 +69,7 @@ namespace UnityEngine
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         public void SetColor(string name, Color color) => colors[name] = color;
         public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : default;
+        public override string ToString() => name + " {" + string.Join(", ", colors.Select(c => c.Key + " " + c.Value)) + "}";
     }
 
     public class MeshRenderer : Component

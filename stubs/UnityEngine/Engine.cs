@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -270,7 +269,6 @@ namespace UnityEngine
         {
             WaitForSeconds => Time.time >= until,
             Coroutine c => c.done,
-            WWW w => w.isDone,
             _ => frame < EngineHost.frameCount,
         };
 
@@ -293,22 +291,24 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    /// <summary>A real HTTP GET. The environment variable WWW_HOST, when set, replaces the URL's scheme and host.</summary>
+    /// <summary>
+    /// A real HTTP GET, made at once so that a run repeats. The environment variable WWW_HOST, when
+    /// set, replaces the URL's scheme and host.
+    /// </summary>
     public class WWW
     {
-        static readonly HttpClient client = new HttpClient();
-        readonly Task<string> request;
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
         public WWW(string url)
         {
             string host = Environment.GetEnvironmentVariable("WWW_HOST");
             if (!string.IsNullOrEmpty(host))
                 url = host.TrimEnd('/') + new Uri(url).PathAndQuery;
-            request = client.GetStringAsync(url);
+            try { text = client.GetStringAsync(url).Result; }
+            catch (Exception) { text = ""; }
         }
 
-        public bool isDone => request.IsCompleted;
-        public string text => request.IsCompletedSuccessfully ? request.Result : "";
+        public string text { get; }
     }
 
     public class AsyncOperation
