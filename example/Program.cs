@@ -23,7 +23,8 @@ public static class Program
         {
             if (Console.IsInputRedirected)
                 EngineHost.Print("> " + line);
-            Run(line);
+            try { Run(line); }
+            catch (Exception e) { EngineHost.Print(e.GetType().Name + ": " + e.Message); }
         }
     }
 
@@ -33,10 +34,11 @@ public static class Program
         string[] w = line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0)
             return;
-        GameObject g = w.Length > 1 ? EngineHost.Objects.FirstOrDefault(o => o.name == (w[0] == "set" || w[0] == "goto" || w[0] == "show" ? w[1] : w[0])) : null;
-        if (w.Length > 1 && w[0] != "wait" && w[0] != "key" && g == null)
+        string name = w[0] == "set" || w[0] == "goto" || w[0] == "show" ? w.Skip(1).FirstOrDefault() : w[0];
+        GameObject g = name == null ? null : Find(name);
+        if (name != null && w[0] != "wait" && w[0] != "key" && g == null)
         {
-            EngineHost.Print("No object " + (w[0] == "set" || w[0] == "goto" || w[0] == "show" ? w[1] : w[0]));
+            EngineHost.Print("No object " + name);
             return;
         }
         switch (w[0])
@@ -69,6 +71,14 @@ public static class Program
         EngineHost.Frame(FrameLength);
     }
 
+    /// <summary>An object by name, or by a path of names such as "Taxi1/Mesh/Body"; active ones first.</summary>
+    static GameObject Find(string path)
+    {
+        string[] names = path.Split('/', 2);
+        GameObject g = EngineHost.Objects.OrderByDescending(o => o.activeInHierarchy).FirstOrDefault(o => o.name == names[0]);
+        return names.Length == 1 || g == null ? g : g.transform.FindChild(names[1])?.gameObject;
+    }
+
     /// <summary>Calls a public method of a component of the object, as a UI button's click does.</summary>
     static void Call(GameObject g, string method, string argument)
     {
@@ -95,7 +105,7 @@ public static class Program
     static void ShowObject(GameObject g)
     {
         EngineHost.Print(g.name + " at " + g.transform.position + ", parent " + Format(g.transform.parent) + (g.activeInHierarchy ? ", active" : ", inactive"));
-        foreach (Component c in g.GetComponents<Component>().Where(c => !(c is Transform)))
+        foreach (Component c in g.GetComponents<Component>().Where(c => c.GetType() != typeof(Transform)))
             EngineHost.Print("  " + c.GetType().Name + ": " + string.Join(", ", c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField))).Select(f => f.Name + " = " + Format(f.GetValue(c)))
                 .Concat(c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly).Select(p => p.Name + " = " + Format(p.GetValue(c))))));

@@ -67,7 +67,7 @@ public class GameManager : MonoBehaviour {
     {
         // Runs before anything reads a ZPlayerPrefs value below, including LoadCar in this same
         // Awake.
-        ZPlayerPrefs.Initialize("PLACEHOLDER_PASSWORD", "PLACEHOLDER_SALT" );
+        ZPlayerPrefs.Initialize("PREFS_PASSWORD_PLACEHOLDER", "PREFS_SALT_PLACEHOLDER");
         Controls.SetActive(false);
         instance = null;
         instance = this;
@@ -274,6 +274,7 @@ public class GameManager : MonoBehaviour {
         // picks the first car.
         int loadCar = ZPlayerPrefs.GetInt("SelectedCar");
 
+        PlayerCar = Vehicles[loadCar];
         PS.PlayerCar = Vehicles[loadCar].transform;
         GameObject.FindGameObjectWithTag("MainCamera").GetComponent<CarCamera>().playerCar = Vehicles[loadCar].transform;
 

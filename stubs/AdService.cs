@@ -1,5 +1,5 @@
 // Stand-in for the ad service that ADSManager calls (video, interstitial and banner ads): ready once
-// initialised, a video reports Finished, and each ad shown or hidden is recorded and printed.
+// initialised, a video reports Finished, each ad shown is printed, and the banner's state is kept.
 using System;
 using UnityEngine;
 
@@ -8,7 +8,6 @@ public enum AdResult { Finished, Skipped, Failed }
 public static class AdService
 {
     public static bool Initialized, BannerShown;
-    public static int InterstitialsShown;
 
     public static void Initialize() => Initialized = true;
     public static bool IsReady() => Initialized;
@@ -19,11 +18,7 @@ public static class AdService
         callback(AdResult.Finished);
     }
 
-    public static void ShowInterstitial()
-    {
-        InterstitialsShown++;
-        Debug.Log("Ad: interstitial");
-    }
+    public static void ShowInterstitial() => Debug.Log("Ad: interstitial");
 
     public static void ShowBanner(bool show)
     {

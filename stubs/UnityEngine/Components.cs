@@ -89,6 +89,7 @@ namespace UnityEngine
     {
         public Vector3[] vertices = new Vector3[0];
         public int[] triangles = new int[0];
+        public override string ToString() => "vertices [" + string.Join(", ", vertices) + "], triangles [" + string.Join(", ", triangles) + "]";
 
         /// <summary>Appends each piece's vertices moved by its matrix, and its triangles renumbered.</summary>
         public void CombineMeshes(CombineInstance[] pieces)
