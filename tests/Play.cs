@@ -34,9 +34,12 @@ static class Play
             Run("MainMenuManager ButtonEvents " + button, "wait 0.5");
     }
 
-    /// <summary>A new start of the app: the prefs stay, the scene loads anew.</summary>
+    /// <summary>A new start of the app: every object goes, the prefs stay, the scene loads anew.</summary>
     public static void Restart(string scene = "Garage")
     {
+        foreach (GameObject g in EngineHost.Objects)
+            UnityEngine.Object.Destroy(g);
+        EngineHost.Frame(Program.FrameLength);
         MainMenuManager.GameCount = 0;
         SceneManager.LoadScene(scene);
         EngineHost.Frame(Program.FrameLength);
