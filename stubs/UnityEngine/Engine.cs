@@ -26,7 +26,7 @@ namespace UnityEngine
         internal static int frameCount;
         static bool loading;
 
-        /// <summary>Where the engine's lines go: Debug.Log, opened URLs, Quit.</summary>
+        /// <summary>Where the engine's lines go: Debug.Log and opened URLs.</summary>
         public static Action<string> Print = Console.WriteLine;
         public static bool QuitRequested { get; internal set; }
         /// <summary>The GUI labels of the last frame.</summary>
