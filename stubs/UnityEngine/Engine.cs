@@ -200,19 +200,12 @@ namespace UnityEngine
                 }
         }
 
+        /// <summary>Destroys an object at the end of the frame.</summary>
         internal static void Destroy(Object o)
         {
-            if (o is GameObject g)
-            {
-                g.doomed = true;
-                doomed.Add(g);
-            }
-            else if (o is Component c)
-            {
-                c.gameObject.components.Remove(c);
-                components.Remove(c);
-                c.destroyed = true;
-            }
+            var g = (GameObject)o;
+            g.doomed = true;
+            doomed.Add(g);
         }
 
         static void Kill(GameObject g)
