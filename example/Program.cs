@@ -34,9 +34,9 @@ public static class Program
         string[] w = line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0)
             return;
-        string name = w[0] == "set" || w[0] == "goto" || w[0] == "show" ? w.Skip(1).FirstOrDefault() : w[0];
+        string name = w[0] == "wait" || w[0] == "key" ? null : w[0] == "set" || w[0] == "goto" || w[0] == "show" ? w.ElementAtOrDefault(1) : w[0];
         GameObject g = name == null ? null : Find(name);
-        if (name != null && w[0] != "wait" && w[0] != "key" && g == null)
+        if (name != null && g == null)
         {
             EngineHost.Print("No object " + name);
             return;
@@ -72,7 +72,7 @@ public static class Program
     }
 
     /// <summary>An object by name, or by a path of names such as "Taxi1/Mesh/Body"; active ones first.</summary>
-    static GameObject Find(string path)
+    public static GameObject Find(string path)
     {
         string[] names = path.Split('/', 2);
         GameObject g = EngineHost.Objects.OrderByDescending(o => o.activeInHierarchy).FirstOrDefault(o => o.name == names[0]);

@@ -75,7 +75,7 @@ public class ComponentTests
         Assert.False(Play.Get<MeshCombine>("MeshCombine").isStart);
 
         Play.Run("set MeshCombine ForColliders true", "wait 0.1");
-        Assert.All(Play.Find("OldMeshs").GetComponent<Transform>().Cast<Transform>(), t => Assert.False(t.GetComponent<MeshRenderer>().enabled));
+        Assert.All(Play.Find("OldMeshs").transform.Cast<Transform>(), t => Assert.False(t.GetComponent<MeshRenderer>().enabled));
         Assert.False(Play.Get<MeshCombine>("MeshCombine").ForColliders);
     }
 }

@@ -131,12 +131,12 @@ public class MenuTests
 
         Play.Menu("Garage_Purchase");
         Assert.True(Play.Active("Diaglog_Garage_Purchase"));
-        Assert.False(Play.Find("CarModel1").transform.FindChild("FR").gameObject.activeSelf);
+        Assert.False(Play.Find("CarModel1/FR").activeSelf);
         Play.Menu("Garage_PurchaseDiaglog_Yes");
         Assert.True(Play.Active("Diaglog_Garage_NotEnoughCash"));
         Assert.Equal(500, GameSettingsInstance.GetCash());
         Play.Menu("Garage_NonPurchasedDiaglog_Okey");
-        Assert.True(Play.Find("CarModel1").transform.FindChild("FR").gameObject.activeSelf);
+        Assert.True(Play.Find("CarModel1/FR").activeSelf);
 
         ZPlayerPrefs.SetInt("Cash", 2000);
         Play.Menu("Garage_Purchase", "Garage_PurchaseDiaglog_Yes");
@@ -149,7 +149,7 @@ public class MenuTests
 
         Play.Run("MainMenuManager Garage_ColorClick Red");
         Assert.Equal("Red", ZPlayerPrefs.GetString("Color_Car1"));
-        Color32 red = Play.Find("CarModel1").transform.FindChild("Body").GetComponent<MeshRenderer>().material.GetColor("_Color");
+        Color32 red = Play.Get<MeshRenderer>("CarModel1/Body").material.GetColor("_Color");
         Assert.Equal((255, 0, 0), (red.r, red.g, red.b));
         Play.Menu("Garage_Back");
         Assert.False(Play.Active("GarageModel"));

@@ -49,13 +49,7 @@ static class Play
 
     public static T Get<T>(string name) => Find(name).GetComponent<T>();
 
-    public static GameObject Find(string name)
-    {
-        foreach (GameObject g in EngineHost.Objects)
-            if (g.name == name)
-                return g;
-        return null;
-    }
+    public static GameObject Find(string name) => Program.Find(name);
 
     public static string Text(string name) => Get<Text>(name).text;
 }
