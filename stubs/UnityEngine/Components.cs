@@ -20,8 +20,8 @@ namespace UnityEngine
         internal bool Contains(Vector3 p)
         {
             Vector3 c = transform.position + center, half = Vector3.Scale(size, transform.lossyScale) * 0.5f;
-            return System.Math.Abs(p.x - c.x) <= System.Math.Abs(half.x) && System.Math.Abs(p.y - c.y) <= System.Math.Abs(half.y)
-                && System.Math.Abs(p.z - c.z) <= System.Math.Abs(half.z);
+            return Mathf.Abs(p.x - c.x) <= Mathf.Abs(half.x) && Mathf.Abs(p.y - c.y) <= Mathf.Abs(half.y)
+                && Mathf.Abs(p.z - c.z) <= Mathf.Abs(half.z);
         }
     }
 
