@@ -126,6 +126,8 @@ public class GameManager : MonoBehaviour {
 		Beep3.SetActive (true);
 		CountdownText.text = "1";
         yield return StartCoroutine ( CoroutineUtilities.WaitForRealTime(1f));
+		// "Go!" waits while the pause panel is open.
+		while (PausePanel.activeSelf) yield return null;
 		CountdownText.text = "Go!";
 		GO.SetActive (true);
         Time.timeScale = 1;
@@ -164,8 +166,7 @@ public class GameManager : MonoBehaviour {
     }
 	public void Pause()
 	{
-		// Blocked during first-run setup, because resuming would set timeScale to 1 and show
-		// controls before the countdown has run.
+		// Blocked during first-run setup, before the countdown has started.
 		if (FirstDiaglog.activeSelf == true || FirstSelectSteerPanel.activeSelf == true)
 			return;
 
@@ -180,8 +181,11 @@ public class GameManager : MonoBehaviour {
             ADSManager.instance.ShowOrHideBanner(false);
 
 			PausePanel.SetActive (false);
+			// Before "Go!" the countdown keeps the world frozen and the controls hidden.
+			if (GO.activeSelf) {
 			Time.timeScale = 1;
             UpdateSteerMode();
+			}
 
 
             

@@ -64,7 +64,7 @@ public class MeshCombine : MonoBehaviour {
             }
             // Needs at least one other child with a MeshRenderer. Its material is used for the
             // whole merged mesh.
-            combineMesh.GetComponent<MeshRenderer>().material = children[0].GetComponent<MeshRenderer>().material;
+            combineMesh.GetComponent<MeshRenderer>().sharedMaterial = children[0].GetComponent<MeshRenderer>().sharedMaterial;
             for (int i = 0; i < children.Count; i++)
             {
                 children[i].transform.SetParent(folder.transform);

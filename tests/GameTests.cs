@@ -110,6 +110,24 @@ public class GameTests
     }
 
     [Fact]
+    public void PauseDuringTheCountdownKeepsTheWorldFrozenUntilGo()
+    {
+        Career(0);
+        Play.Run("GameManager SelectControl button", "GameManager ButtonEvents FirstDiaglog_okay", "key Escape", "key Escape");
+        Assert.Equal(0, Time.timeScale);
+        Assert.False(Play.Active("Controls"));
+
+        Play.Run("key Escape", "wait 4");
+        Assert.Equal("1", Play.Text("CountdownText"));
+        Assert.Equal(0, Time.timeScale);
+        Assert.False(Play.Active("Controls"));
+        Play.Run("key Escape", "wait 0.1");
+        Assert.Equal("Go!", Play.Text("CountdownText"));
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(Play.Active("Control_Left"));
+    }
+
+    [Fact]
     public void ReverseLightsTheBrakesAndSlidesTheKnob()
     {
         Career();

@@ -78,6 +78,8 @@ namespace UnityEngine
         public bool enabled = true;
         /// <summary>This renderer's own material.</summary>
         public Material material { get => _material ??= new Material { name = name }; set => _material = value; }
+        /// <summary>The material it shares; in this stand-in the same one.</summary>
+        public Material sharedMaterial { get => material; set => material = value; }
     }
 
     public class MeshFilter : Component
