@@ -288,11 +288,11 @@ public class GameManager : MonoBehaviour {
             Vehicles[loadCar].transform.FindChild("Projector").gameObject.SetActive(false);
         }
 
-        MB.Car_RL_HandBrake_Flare = Vehicles[loadCar].transform.FindChild("Lights/RL_HandBrake").GetComponent<LensFlare>() as LensFlare;
-        MB.Car_RR_HandBrake_Flare = Vehicles[loadCar].transform.FindChild("Lights/RR_HandBrake").GetComponent<LensFlare>() as LensFlare;
+        MB.Car_RL_HandBrake_Flare = Vehicles[loadCar].transform.FindChild("Lights/RL_HandBrake").GetComponent<LensFlare>();
+        MB.Car_RR_HandBrake_Flare = Vehicles[loadCar].transform.FindChild("Lights/RR_HandBrake").GetComponent<LensFlare>();
 
-        MB.Car_RL_Brake_Flare = Vehicles[loadCar].transform.FindChild("Lights/RL_Brake").GetComponent<LensFlare>() as LensFlare;
-        MB.Car_RR_Brake_Flare = Vehicles[loadCar].transform.FindChild("Lights/RR_Brake").GetComponent<LensFlare>() as LensFlare;
+        MB.Car_RL_Brake_Flare = Vehicles[loadCar].transform.FindChild("Lights/RL_Brake").GetComponent<LensFlare>();
+        MB.Car_RR_Brake_Flare = Vehicles[loadCar].transform.FindChild("Lights/RR_Brake").GetComponent<LensFlare>();
 
         // The tuning stats replace whatever the prefab had, before the car is enabled.
         Vehicles[loadCar].GetComponent<EVP.VehicleController>().maxSpeedForward = GameSettingsInstance.instance.Cars[loadCar].MaxSpeed;

@@ -579,7 +579,7 @@ public class MainMenuManager : MonoBehaviour {
             // list falls back to white, and an empty value uses the main colour.
             if (_color.Length > 2)
             {
-                Color32 xx = new Color32((byte)255, (byte)255, (byte)255, (byte)255);
+                Color32 xx = new Color32(255, 255, 255, 255);
                 switch (_color)
                 {
                     case "Yellow":

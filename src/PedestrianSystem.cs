@@ -106,7 +106,7 @@ public class PedestrianSystem : MonoBehaviour
 
         Debug.Log("------------ : " + totalKM);
         // These stats add up across sessions.
-        ZPlayerPrefs.SetFloat("TotalDrivingDis", ZPlayerPrefs.GetFloat("TotalDrivingDis") + (float)totalKM);
+        ZPlayerPrefs.SetFloat("TotalDrivingDis", ZPlayerPrefs.GetFloat("TotalDrivingDis") + totalKM);
         ZPlayerPrefs.SetInt("TotalPlayTime", ZPlayerPrefs.GetInt("TotalPlayTime") + (int)TotalTimer);
         ZPlayerPrefs.SetInt("TotalCustomer", ZPlayerPrefs.GetInt("TotalCustomer") + CustomerCount);
 
