@@ -142,18 +142,18 @@ public class GameManager : MonoBehaviour {
     /// An unknown string stores nothing, but the panel still closes. While paused, only the
     /// highlight refreshes, and the new controls apply on resume.
     /// </summary>
-    public void SelectControl(string _cntrl)
+    public void SelectControl(string _control)
     {
         
-        if (_cntrl == "steer")
+        if (_control == "steer")
         {
             PlayerPrefs.SetInt("SteerMode", 1);
         }
-        else if (_cntrl == "button")
+        else if (_control == "button")
         {
             PlayerPrefs.SetInt("SteerMode", 2);
         }
-        else if (_cntrl == "tilt") { PlayerPrefs.SetInt("SteerMode", 3); }
+        else if (_control == "tilt") { PlayerPrefs.SetInt("SteerMode", 3); }
 
         PlayerPrefs.Save();
 

@@ -45,7 +45,7 @@ public class PedestrianSystem : MonoBehaviour
     float loadingBarMaxValueY = 400f;
     float loadingValue = 0f;
 
-    float timer2 = 0f;
+    float loadingFinishedTimer = 0f;
 
     [HideInInspector]
     public float distanceTravelled = 0;
@@ -143,11 +143,11 @@ public class PedestrianSystem : MonoBehaviour
         // After a pick-up or drop-off, new loading is blocked for 2 seconds.
         if (isLoadingFinished)
         {
-            timer2 += Time.deltaTime;
-            if (timer2 > 2f)
+            loadingFinishedTimer += Time.deltaTime;
+            if (loadingFinishedTimer > 2f)
             {
                 isLoadingFinished = false;
-                timer2 = 0f;
+                loadingFinishedTimer = 0f;
             }
         }
         if (startLoading && !isLoadingFinished)
@@ -199,7 +199,7 @@ public class PedestrianSystem : MonoBehaviour
                     CustomerCount++;
                 }
 
-                timer2 = 0f;
+                loadingFinishedTimer = 0f;
                 MobileButtons.instance.Loading.SetActive(false);
                 // Parked above 1. Every restart sets it back to 0.
                 loadingValue = 100f;
@@ -341,27 +341,27 @@ public class PedestrianSystem : MonoBehaviour
         distanceTravelled = 0f;
         KM = 0f;
         revenueCoin = 0f;
-        List<Transform> Poss2 = new List<Transform>();
+        List<Transform> farPoss = new List<Transform>();
         for (int i = 0; i < Poss.Count; i++)
         {
             // The pick-up point must be at least 90 units from the car. If no point qualifies,
             // indexing the empty list throws.
             if (Vector3.Distance(PlayerCar.position, Poss[i].position) >= optimizeDistance)
             {
-                Poss2.Add(Poss[i]);
+                farPoss.Add(Poss[i]);
             }
         }
-        Pedestrian_Target = Poss2[rndm.Next(Poss2.Count)];
-        Poss2.Clear();
+        Pedestrian_Target = farPoss[rndm.Next(farPoss.Count)];
+        farPoss.Clear();
         for (int i = 0; i < Poss.Count; i++)
         {
             // The drop-off must be at least 90 units from the pick-up.
             if (Vector3.Distance(Pedestrian_Target.position, Poss[i].position) >= optimizeDistance)
             {
-                Poss2.Add(Poss[i]);
+                farPoss.Add(Poss[i]);
             }
         }
-        Pedestrian_Place = Poss2[rndm.Next(Poss2.Count)];
+        Pedestrian_Place = farPoss[rndm.Next(farPoss.Count)];
 
         GameObject pedestrianModel = Instantiate(PedestrianModels[rndm.Next(PedestrianModels.Count)], Pedestrian_Target.position, Pedestrian_Target.rotation);
         Pedestrian_Model = pedestrianModel.transform;
