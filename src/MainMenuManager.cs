@@ -424,10 +424,10 @@ public class MainMenuManager : MonoBehaviour {
         {
             if (success)
             {
-                Social.ReportScore(ZPlayerPrefs.GetInt("TotalPlayTime"), "LEADERBOARD_ID_TOTAL_PLAY_TIME", (bool success3) =>
+                Social.ReportScore(ZPlayerPrefs.GetInt("TotalPlayTime"), "LEADERBOARD_ID_TOTAL_PLAY_TIME", (bool playTimeSuccess) =>
                 {
                     RepotingScorePanel.SetActive(false);
-                    if (success3)
+                    if (playTimeSuccess)
                     {
                         Social.ShowLeaderboardUI();
                     }
@@ -479,13 +479,11 @@ public class MainMenuManager : MonoBehaviour {
         {
             // This must use the same format string that WatchVideo uses when it saves the value.
             // If the two differ, ParseExact throws here every half second.
-            DateTime date_1 = DateTime.ParseExact(PlayerPrefs.GetString("LastVideoWatchDate"), "dd.MM.yyyy HH.mm.ss", System.Globalization.CultureInfo.InvariantCulture);
-            DateTime date_2 = DateTime.Now;
+            DateTime lastWatchDate = DateTime.ParseExact(PlayerPrefs.GetString("LastVideoWatchDate"), "dd.MM.yyyy HH.mm.ss", System.Globalization.CultureInfo.InvariantCulture);
 
-            var diffInSeconds = (date_2 - date_1);
             // After a reward, the video button stays hidden for 2 minutes, whether or not an ad is
             // ready.
-            if (diffInSeconds.TotalMinutes < 2)
+            if ((DateTime.Now - lastWatchDate).TotalMinutes < 2)
             {
                 VideoButton.gameObject.SetActive(false);
                 return;
@@ -579,42 +577,42 @@ public class MainMenuManager : MonoBehaviour {
             // list falls back to white, and an empty value uses the main colour.
             if (_color.Length > 2)
             {
-                Color32 xx = new Color32(255, 255, 255, 255);
+                Color32 color = new Color32(255, 255, 255, 255);
                 switch (_color)
                 {
                     case "Yellow":
-                        xx = new Color32(255, 248, 0, 255);
+                        color = new Color32(255, 248, 0, 255);
                         break;
                     case "Orange":
-                        xx = new Color32(255, 145, 0, 255);
+                        color = new Color32(255, 145, 0, 255);
                         break;
                     case "Black":
-                        xx = new Color32(0, 0, 0, 255);
+                        color = new Color32(0, 0, 0, 255);
                         break;
                     case "White":
-                        xx = new Color32(255, 255, 255, 255);
+                        color = new Color32(255, 255, 255, 255);
                         break;
                     case "Grey":
-                        xx = new Color32(99, 99, 99, 255);
+                        color = new Color32(99, 99, 99, 255);
                         break;
                     case "Purple":
-                        xx = new Color32(97, 57, 111, 255);
+                        color = new Color32(97, 57, 111, 255);
                         break;
                     case "Blue":
-                        xx = new Color32(0, 50, 191, 255);
+                        color = new Color32(0, 50, 191, 255);
                         break;
                     case "Red":
-                        xx = new Color32(255, 0, 0, 255);
+                        color = new Color32(255, 0, 0, 255);
                         break;
                     case "Open_Yellow":
-                        xx = new Color32(208, 183, 136, 255);
+                        color = new Color32(208, 183, 136, 255);
                         break;
                     case "Pink":
-                        xx = new Color32(255, 0, 216, 255);
+                        color = new Color32(255, 0, 216, 255);
                         break;
                 }
-                Body.SetColor("_Color", xx);
-                Taxi_Logo.SetColor("_Color", xx);
+                Body.SetColor("_Color", color);
+                Taxi_Logo.SetColor("_Color", color);
             }
             else
             {
@@ -641,23 +639,23 @@ public class MainMenuManager : MonoBehaviour {
         {
             try
             {
-                string XXX = www.text;
-                int XXXIndex = XXX.IndexOf("itemprop=\"softwareVersion\">") + ("itemprop=\"softwareVersion\">").Length;
-                int XXXIndex2 = XXX.Substring(XXXIndex).IndexOf("</div>");
-                XXX = XXX.Substring(XXXIndex, XXXIndex2);
+                string version = www.text;
+                int versionStart = version.IndexOf("itemprop=\"softwareVersion\">") + ("itemprop=\"softwareVersion\">").Length;
+                int versionLength = version.Substring(versionStart).IndexOf("</div>");
+                version = version.Substring(versionStart, versionLength);
 
-                if (XXX.Contains(" "))
+                if (version.Contains(" "))
                 {
-                    XXX = XXX.Replace(" ", string.Empty);
+                    version = version.Replace(" ", string.Empty);
                 }
-                if (XXX.Contains("."))
+                if (version.Contains("."))
                 {
-                    XXX = XXX.Replace(".", string.Empty);
+                    version = version.Replace(".", string.Empty);
                 }
 
-                if (XXX != null && ConvertVersionToInt(XXX) != -1)
+                if (version != null && ConvertVersionToInt(version) != -1)
                 {
-                    int _versionMarket = ConvertVersionToInt(XXX);
+                    int _versionMarket = ConvertVersionToInt(version);
                     // Both versions have their spaces and dots removed, so "1.2" becomes "12" and
                     // is then padded to 120. The dialog shows only when the store number is
                     // higher.
@@ -713,8 +711,7 @@ public class MainMenuManager : MonoBehaviour {
         GarageModel.SetActive(true);
         // The garage opens on the saved selected car, defaulting to 0.
         Garage_GetFeaturesOfCar(ZPlayerPrefs.GetInt("SelectedCar", 0, true));
-        float _desiredSpeed = 2;
-        float _speed = _desiredSpeed;
+        float _speed = 2;
         float _alpha = 0;
         // MoveTowards clamps at its target, so _alpha reaches exactly 1 and the exact comparison
         // ends the loop. This depends on Time.deltaTime being non-zero, which is why Awake resets
@@ -852,8 +849,7 @@ public class MainMenuManager : MonoBehaviour {
     }
     private IEnumerator OpenCloseDiaglog(Transform t, bool status)
     {
-        float _desiredSpeed = 13;
-        float _speed = _desiredSpeed;
+        float _speed = 13;
         if (status == true)
         {
             t.localScale = Vector3.zero;
