@@ -154,7 +154,7 @@ public class MainMenuManager : MonoBehaviour {
         // menu.
         if (MainMenuManager.GameCount == 0)
         {
-            //Eðer 3. oynayýþsa dialog aç
+            //Eğer 3. oynayışsa dialog aç
             int _GameCount = PlayerPrefs.GetInt("GameCount");
             _GameCount += 1;
             PlayerPrefs.SetInt("GameCount", _GameCount);
@@ -385,7 +385,7 @@ public class MainMenuManager : MonoBehaviour {
                 }
                 break;
 
-            // REQUIRE : GARAGE => PURCHASED SUCCÝFULLY - DIAGLOG => OKEY
+            // REQUIRE : GARAGE => PURCHASED SUCCİFULLY - DIAGLOG => OKEY
             case "Garage_PurchasedDiaglog_Okey":
                 StartCoroutine(OpenCloseDiaglog(Diaglog_Garage_Purchased, false));
                 ActiveOrDeactiveCarLights(true);
@@ -519,7 +519,7 @@ public class MainMenuManager : MonoBehaviour {
         Features_WeightText.text = GameSettingsInstance.instance.Cars[CurrentCarId].Weight.ToString() + " KG";
         Features_MaxSpeedText.text = GameSettingsInstance.instance.Cars[CurrentCarId].MaxSpeed.ToString() + " km/h";
 
-        //Satýnalýp - alýnmadýðý bilgisi
+        //Satınalıp - alınmadığı bilgisi
         int WasPurchased = ZPlayerPrefs.GetInt("PurchasedCar" + CurrentCarId.ToString());
         if (WasPurchased == 1)
         {
