@@ -167,10 +167,10 @@ public class PedestrianSystem : MonoBehaviour
                     Destroy(Pedestrian_Model.gameObject);
 
                     PlayerCarArrowScript.Target = Pedestrian_Place;
-                    GameObject pedestrianModel = Instantiate(PedestrianPlacePrefab, Pedestrian_Place.position, Pedestrian_Place.rotation);
+                    GameObject placeModel = Instantiate(PedestrianPlacePrefab, Pedestrian_Place.position, Pedestrian_Place.rotation);
 
                     lastPosition = PlayerCar.transform.position;
-                    Pedestrian_Place_Model = pedestrianModel.transform;
+                    Pedestrian_Place_Model = placeModel.transform;
                     isLoadingFinished = true;
 
                     distanceTravelled = 0f;
