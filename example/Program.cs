@@ -24,7 +24,7 @@ public static class Program
             if (Console.IsInputRedirected)
                 EngineHost.Print("> " + line);
             try { Run(line); }
-            catch (Exception e) { EngineHost.Print(e.GetType().Name + ": " + e.Message); }
+            catch (Exception e) { EngineHost.Error(e); }
         }
     }
 
@@ -88,7 +88,7 @@ public static class Program
             if (m == null || m.GetParameters().Length != (argument == null ? 0 : 1))
                 continue;
             try { m.Invoke(c, argument == null ? null : new object[] { argument }); }
-            catch (TargetInvocationException e) { EngineHost.Print(e.InnerException.GetType().Name + ": " + e.InnerException.Message); }
+            catch (TargetInvocationException e) { EngineHost.Error(e.InnerException); }
             return;
         }
         EngineHost.Print("No method " + method + " on " + g.name);

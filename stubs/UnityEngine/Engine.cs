@@ -151,7 +151,8 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Error(e.InnerException); }
         }
 
-        internal static void Error(Exception e) => Print(e.GetType().Name + ": " + e.Message);
+        /// <summary>Prints an exception as its type and message.</summary>
+        public static void Error(Exception e) => Print(e.GetType().Name + ": " + e.Message);
 
         static void Triggers()
         {
